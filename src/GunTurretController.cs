@@ -1,7 +1,9 @@
+using UnityEngine;
+
 /// <summary>
-/// Settings holder with the same defaults as TankNode's turret fields.
+/// Turret script with the same defaults as TankNode's turret fields.
 /// </summary>
-public class TankNodeInfo
+public class GunTurretController : MonoBehaviour
 {
     public float TurretSpeed = 15f;
     public float ProjectileShootingInterval = 2f;

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class GunFiringFlare : MonoBehaviour
+{
+    public void FirieFlare()
+    {
+    }
+}

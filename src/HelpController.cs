@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class HelpController : MonoBehaviour
+{
+    public void Go()
+    {
+    }
+}

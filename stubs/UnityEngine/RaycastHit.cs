@@ -1,0 +1,16 @@
+// Stand-in for Unity's RaycastHit. Not Unity's code; see README.md.
+namespace UnityEngine
+{
+    public struct RaycastHit
+    {
+        public Vector3 point { get; internal set; }
+
+        public float distance { get; internal set; }
+
+        public Collider collider { get; internal set; }
+
+        public Transform transform { get { return collider != null ? collider.transform : null; } }
+
+        public Rigidbody rigidbody { get { return collider != null ? collider.attachedRigidbody : null; } }
+    }
+}

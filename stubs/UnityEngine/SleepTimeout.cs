@@ -1,0 +1,10 @@
+// Stand-in for Unity's SleepTimeout. Not Unity's code; see README.md.
+namespace UnityEngine
+{
+    public static class SleepTimeout
+    {
+        public const int NeverSleep = -1;
+
+        public const int SystemSetting = -2;
+    }
+}
