@@ -9,4 +9,7 @@ public class GunTurretController : MonoBehaviour
     public float ProjectileShootingInterval = 2f;
     public bool StartAiming = true;
     public bool StartFiring = true;
+    public GameObject ProjectileObject;
+    public GameObject ShootingForward;
+    public GameObject FiringTarget;
 }

@@ -10,6 +10,8 @@ public class ProjectileController : MonoBehaviour
 
     public float ProjectilePower = 1;
 
+    public float Speed = 100;
+
     public void go(ProjectileOwner owner, Vector3 direction, Vector3 position)
     {
     }

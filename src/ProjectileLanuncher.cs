@@ -11,6 +11,10 @@ public class ProjectileLanuncher : MonoBehaviour
 
     public ProjectileType Type;
 
+    public GameObject ProjectileObject;
+
+    public float LoadingInterval = 0.1f;
+
     public int RocketAmmoCount;
 
     public int MachineGunAmmoCount;
