@@ -19,6 +19,7 @@ public abstract class GameTest : IDisposable
         PlayerPrefs.FilePath = Path.Combine(Folder, "prefs.txt");
         Host.Reset();
         GameManager.IsPlaying = true;
+        SettingsController.ReadSettings();
     }
 
     /// <summary>A running object with a component of type T.</summary>
