@@ -90,7 +90,7 @@ public class GameManagerTests : GameTest
         Host.Run(1.5f);
         Target.Health = 0.4f;
         Host.Run(0.1f);
-        Assert.Equal("0 : 1", Host.Find("0 : 1")?.Text);
+        Assert.NotNull(Host.Find("0 : 1"));
         // 0.25 of the 800 x 480 design screen is 200 px; health 0.4 fills 80 px.
         Assert.True(Drawn(null, 80, 24, 80, 24));
         Assert.NotNull(Host.Find("Health"));
