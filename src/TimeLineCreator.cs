@@ -19,6 +19,7 @@ public class TimeLineCreator : MonoBehaviour
 
     void Start()
     {
+        StartCoroutine(Main());
     }
 
     IEnumerator Main()
