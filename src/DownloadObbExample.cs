@@ -23,7 +23,7 @@ public class DownloadObbExample : MonoBehaviour
 	
 	private string mainExpansionFile;
 	private string expPath;
-	private bool draw;
+	private bool draw=true;
 	
 	private int ScreenWidth;
 	private int ScreenHeight;
