@@ -160,11 +160,13 @@ public class LoaderTests : ScreenTest
     }
 
     [Fact]
-    public void TriggerLoadsTheNextLevel()
+    public void TriggerLoadsTheNextLevelOrOnTheLastLogsAnError()
     {
         TriggerScene(1);
         Fly(0);
         Assert.Equal(2, Application.loadedLevel);
+        Fly(0);
+        Assert.Equal(new[] { "Error: there is no next level" }, Host.Logs);
     }
 
     [Fact]
@@ -177,13 +179,5 @@ public class LoaderTests : ScreenTest
         Fly(0);
         Assert.NotNull(GameObject.FindGameObjectWithTag("OptionsMenu"));
         Assert.Equal(1, Application.loadedLevel);
-    }
-
-    [Fact]
-    public void LastLevelLogsAnError()
-    {
-        TriggerScene(2);
-        Fly(0);
-        Assert.Equal(new[] { "Error: there is no next level" }, Host.Logs);
     }
 }

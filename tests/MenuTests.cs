@@ -3,7 +3,7 @@ using System.Threading;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Screen tests: a game server of their own, a build list, touches and waits.</summary>
+/// <summary>Screen tests: their own game server, a build list, touches, waits.</summary>
 public abstract class ScreenTest : GameTest
 {
     protected readonly GameServer Server = new GameServer(0);
@@ -30,7 +30,7 @@ public abstract class ScreenTest : GameTest
         return t;
     }
 
-    /// <summary>Touches the drawn element (GUI sees a click) and runs the frame.</summary>
+    /// <summary>Touches the drawn element (GUI sees a click), runs a frame.</summary>
     protected static void Touch(string text)
     {
         Assert.True(Host.TouchOn(text), text);
@@ -93,6 +93,7 @@ public class MenuTests : ScreenTest
         o.ButtonsToolBarRect = Grid;
         o.ButtonsLabel = labels;
         o.GlobalSoundPref = Template("Sound", "Untagged", typeof(GlobalSoundClip));
+        o.GlobalSoundPref.AddComponent<AudioSource>();
         o.SettingsObject = Template("Settings", "SettingsMenu", typeof(SettingsController));
         o.MenuBack = o.MenuSelection = o.MenuWrong = new AudioClip();
         return o;
