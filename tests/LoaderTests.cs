@@ -64,7 +64,7 @@ public class LoaderTests : ScreenTest
     }
 
     [Fact]
-    public void PaidLevelValidatesThenActivateOpensThePaymentPageAndTheCheckIsAskedAgain()
+    public void PaidLevelValidatesThenActivateOpensThePaymentPageAndAsksAgain()
     {
         LoaderScene(8);
         Assert.True(Drawn("Validating") && !Drawn("Proceed"));
@@ -160,11 +160,17 @@ public class LoaderTests : ScreenTest
     }
 
     [Fact]
-    public void TriggerLoadsTheNextLevelOrOnTheLastLogsAnError()
+    public void TriggerLoadsTheNextLevel()
     {
         TriggerScene(1);
         Fly(0);
         Assert.Equal(2, Application.loadedLevel);
+    }
+
+    [Fact]
+    public void OnTheLastLevelTheTriggerLogsAnError()
+    {
+        TriggerScene(2);
         Fly(0);
         Assert.Equal(new[] { "Error: there is no next level" }, Host.Logs);
     }

@@ -41,13 +41,13 @@ public abstract class ScreenTest : GameTest
 
     protected static Rect Row(float y) => new Rect(0.3f, y, 0.4f, 0.1f);
 
-    /// <summary>Runs frames until done holds (WWW works in the background).</summary>
+    /// <summary>Runs frames near real time until done (WWW works in the background).</summary>
     protected static void WaitFor(Func<bool> done)
     {
-        for (int i = 0; i < 1000 && !done(); i++)
+        for (int i = 0; i < 500 && !done(); i++)
         {
             Host.Step();
-            Thread.Sleep(5);
+            Thread.Sleep(20);
         }
         Assert.True(done());
     }
@@ -71,15 +71,13 @@ public class MenuTests : ScreenTest
 
     private static readonly string[] Four = { "Continue", "Retry", "Settings", "Main Menu" };
 
-    private static readonly Rect Grid = new Rect(0.3f, 0.1f, 0.4f, 0.8f);
-
     private void MainMenuScene()
     {
         Scenes(0, () =>
         {
             new GameObject("Camera") { tag = "MainCamera" };
             MainMenu m = Make<MainMenu>();
-            m.OptionsRect = Grid;
+            m.OptionsRect = new Rect(0.3f, 0.1f, 0.4f, 0.8f);
             m.Options = new[] { "New Game", "Continue", "Settings", "More Games", "Quit" };
             m.TextStyle = new GUIStyle();
             m.MenuWrong = wrong;
@@ -90,7 +88,7 @@ public class MenuTests : ScreenTest
     private OptionsController Options(string[] labels)
     {
         OptionsController o = Make<OptionsController>("Options", "OptionsMenu");
-        o.ButtonsToolBarRect = Grid;
+        o.ButtonsToolBarRect = new Rect(0.3f, 0.1f, 0.4f, 0.8f);
         o.ButtonsLabel = labels;
         o.GlobalSoundPref = Template("Sound", "Untagged", typeof(GlobalSoundClip));
         o.GlobalSoundPref.AddComponent<AudioSource>();
