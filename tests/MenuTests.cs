@@ -116,7 +116,6 @@ public class MenuTests : ScreenTest
     [Fact]
     public void ContinueLoadsTheLastFinishedLevelOrPlaysTheWrongSound()
     {
-        SettingsController.LastFinishedLevel = -1;
         MainMenuScene();
         Touch("Continue");
         Assert.Equal(new[] { wrong }, Host.ClipsPlayedAtPoint);
