@@ -71,6 +71,7 @@ namespace UnityEngine
             component.gameObject = this;
             component.name = name;
             components.Add(component);
+            Cloner.SetSerializedDefaults(component);
             return component;
         }
 
