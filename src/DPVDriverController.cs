@@ -47,7 +47,7 @@ public class DPVDriverController : MonoBehaviour {
 				if(FiringControllerObject != null){
 					FiringControllerObject.IsFiring= false;
 				}
-			}else if(!IsDead && FiringDistance > 0){
+			}else if(!IsDriverDyingAnimPlayed && FiringDistance > 0){
 				if(Vector3.Distance(transform.position, FiringTarget.transform.position) >= FiringDistance){
 					tankController.StartMoving= true;
 				}else{
