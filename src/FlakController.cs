@@ -39,7 +39,7 @@ public class FlakController : MonoBehaviour {
 	private TouchScroller touchScroller;
 
 	void Start() {
-		yAngle= transform.eulerAngles.z;
+		yAngle= transform.localEulerAngles.z;
 		touchScroller= GameObject.FindGameObjectWithTag("TouchScroller").GetComponent<TouchScroller>();
 	}
 
