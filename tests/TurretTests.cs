@@ -91,7 +91,6 @@ public class TurretTests : WeaponScene
         var gun = Make<FixedGunTurretController>();
         gun.enabled = false;
         d.FixedGunTurretObject = gun.gameObject;
-        d.FiringTargetTag = "";
         d.FiringTarget = Part(tank, x + 100);
         d.FiringDistance = 10;
         Anim(d.gameObject, "DPVDriverDying");

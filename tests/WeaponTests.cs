@@ -4,17 +4,9 @@ using Xunit;
 using static UnityEngine.Host;
 using Owner = ProjectileController.ProjectileOwner;
 
-// Scene parts of the weapon tests; the settings they change go back to their defaults.
+/// <summary>Scene parts of the weapon tests.</summary>
 public abstract class WeaponScene : GameTest
 {
-    public override void Dispose()
-    {
-        SettingsController.VibrationEnabled = true;
-        SettingsController.RotationSensitivity = 1;
-        SettingsController.InvertAxis = false;
-        base.Dispose();
-    }
-
     internal static Vector3 V(float x, float z) => new Vector3(x, 0, z);
 
     internal static BoxCollider Box(Component c, float size, bool trigger = false)
