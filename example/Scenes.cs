@@ -201,7 +201,7 @@ public static class Scenes
         target.ExplosionPosition = target.gameObject;
 
         FlakController flak = Make<FlakController>("Flak", Tags.TouchListenerTag);
-        flak.transform.position = new Vector3(0, 4, 0);
+        flak.transform.position = new Vector3(0, 1, 0);
         flak.MotorLeftRight = true;
         ProjectileLanuncher launcher = Make<ProjectileLanuncher>("MachineGun", Tags.ProjecileLauncherTag);
         launcher.transform.parent = flak.transform;
