@@ -115,9 +115,16 @@ public class TankNode : MonoBehaviour
 
     private void collidedWithTankController(GameObject obj)
     {
-        // No null check here, so the tagged tank object must carry a TankController.
+        // The tagged tank object must carry a TankController, or a DPVController for a DPV.
         TankController controller = obj.GetComponent<TankController>();
-        controller.NodeInterface(RotationSpeed, MovingSpeed, NextTankNode, StartMoving);
+        if (controller != null)
+        {
+            controller.NodeInterface(RotationSpeed, MovingSpeed, NextTankNode, StartMoving);
+        }
+        else
+        {
+            obj.GetComponent<DPVController>().NodeInterface(RotationSpeed, MovingSpeed, NextTankNode, StartMoving);
+        }
         if (BroadcastCarriers)
         {
             // The flags also switch fixed guns, turret firing and turret aiming on every child
