@@ -1,10 +1,11 @@
 using UnityEngine;
 
 /// <summary>
-/// Turret of a tank, ship or aircraft. While aiming it turns about its vertical axis toward
-/// FiringTarget at TurretSpeed degrees a second; while firing it shoots its projectile template
-/// from ShootingForward, along the way the muzzle points, every ProjectileShootingInterval. TankNode
-/// sets the four settings; the carriers switch it with the messages below.
+/// Turret of a tank, ship or aircraft. While aiming it turns toward FiringTarget (up and down too,
+/// as an aircraft's turret aims at the ground) at TurretSpeed degrees a second; while firing it
+/// shoots its projectile template from ShootingForward, along the way the muzzle points, every
+/// ProjectileShootingInterval. TankNode sets the four settings; the carriers switch it with the
+/// messages below.
 /// </summary>
 public class GunTurretController : MonoBehaviour
 {
@@ -27,7 +28,6 @@ public class GunTurretController : MonoBehaviour
         if (StartAiming)
         {
             Vector3 direction = FiringTarget.transform.position - transform.position;
-            direction.y = 0f;
             if (direction != Vector3.zero)
             {
                 transform.rotation = Quaternion.RotateTowards(transform.rotation, Quaternion.LookRotation(direction), TurretSpeed * Time.deltaTime);
