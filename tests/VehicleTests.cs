@@ -81,7 +81,6 @@ public class VehicleTests : GameTest
     static LaunchingBaseController Base(params (Component enemy, float time)[] plan)
     {
         var b = Obj("Base", "Untagged", 0, 2, true).AddComponent<LaunchingBaseController>();
-        b.Enemies = new(); b.Nodes = new(); b.LaunchingTimeLine = new();
         foreach (var (enemy, time) in plan)
         {
             enemy.transform.parent = b.transform;
@@ -192,7 +191,6 @@ public class VehicleTests : GameTest
         var soldier = Enemy<SoliderController>("Soldier", "Solider");
         soldier.gameObject.AddComponent<CharacterController>();
         Anim(soldier.gameObject, "RifleStanding", "RunningWithRifle");
-        soldier.FiringTargetTag = "";
         (soldier.RifleObject = soldier.RifleShootingForwardObject = Child("Rifle", soldier)).AddComponent<MeshRenderer>();
         var robot = Enemy<RobotController>("Robot", "Robot");
         var robotPart = Part(robot);
