@@ -190,6 +190,7 @@ public class VehicleTests : GameTest
         var latePart = Part(late);
         var soldier = Enemy<SoliderController>("Soldier", "Solider");
         soldier.gameObject.AddComponent<CharacterController>();
+        var body = soldier.gameObject.AddComponent<MeshRenderer>();
         Anim(soldier.gameObject, "RifleStanding", "RunningWithRifle");
         (soldier.RifleObject = soldier.RifleShootingForwardObject = Child("Rifle", soldier)).AddComponent<MeshRenderer>();
         var robot = Enemy<RobotController>("Robot", "Robot");
@@ -199,10 +200,10 @@ public class VehicleTests : GameTest
         b.Starter = Obj("Starter", Tags.LaunchingStarterTag, 50, 1);
         var other = Obj("Other", Tags.LaunchingStarterTag, 0, 1);
         Host.Run(0.5f);
-        Assert.True(!tank.NextTankNode && other);
+        Assert.True(!tank.NextTankNode && other && !body.enabled);
         b.Starter.transform.position = Vector3.zero;
         Host.Run(0.5f);
-        Assert.True(!b.Starter && !tank.transform.parent && !tank.rigidbody.isKinematic);
+        Assert.True(!b.Starter && !tank.transform.parent && !tank.rigidbody.isKinematic && body.enabled);
         Assert.Equal(new[] { "ToTank", "ToSoldier" }, new[] { tank.NextTankNode.name, soldier.NextNode.name });
         Assert.True(!robot.transform.parent && robot.transform.position.z > 0.5f && late.transform.parent == b.transform);
         b.Destructor();
