@@ -111,7 +111,7 @@ public class SoliderNode : MonoBehaviour
             controller.RPGWaitingMaxInterval = RPGWaitingMaxInterval;
             controller.RPGWaitingMinInterval = RPGWaitingMinInterval;
             controller.RPGProjectilesCountMin = RPGProjectilesCountMin;
-            controller.RPGProjectilesCountMin = RPGProjectilesCountMin;
+            controller.RPGProjectilesCountMax = RPGProjectilesCountMax;
             controller.FacingAnimationSpeed = FacingAnimationSpeed;
 
             // Routes are chained: this trigger is switched off so the soldier cannot fire it
