@@ -714,7 +714,7 @@ public class SoliderController : MonoBehaviour
         {            
             if ( ! animation.IsPlaying( anim ) )
             {
-                animation[anim].speed = 1f;
+                animation[anim].speed = speed;
                 animation.CrossFade( anim );                                                                                                                      
             }
         } 
