@@ -377,7 +377,7 @@ public class AirCraftController : MonoBehaviour
 		
 		this.WaitingInterval=WaitingInterval;
 		
-		WaitingInterval=this.WaitingInterval;
+		WaitingTimer=0;
 	}
 	
 	public void projectileHit(float explosionPower,Vector3 projectileForward)
