@@ -1,15 +1,20 @@
+/// <summary>
+/// The physics of a soldier's ragdoll parts, broadcast by SoliderController: off (colliders off,
+/// kinematic, no gravity) while it is carried or runs on its CharacterController, on when it dies.
+/// RagDollPart applies it to each part.
+/// </summary>
 public class RagDollPhysicsState
 {
-    public bool A;
+    public bool EnableColliders;
 
-    public bool B;
+    public bool EnableKinematic;
 
-    public bool C;
+    public bool EnableGravity;
 
-    public RagDollPhysicsState(bool a, bool b, bool c)
+    public RagDollPhysicsState(bool enableColliders, bool enableKinematic, bool enableGravity)
     {
-        A = a;
-        B = b;
-        C = c;
+        EnableColliders = enableColliders;
+        EnableKinematic = enableKinematic;
+        EnableGravity = enableGravity;
     }
 }
