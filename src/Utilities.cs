@@ -46,11 +46,18 @@ public class Utilities
         style.fontSize = Mathf.RoundToInt(DesignFontSizes[style] * Screen.height / DesignHeight);
     }
 
+    /// <summary>
+    /// Switches the colliders under the object, not its own: an aircraft keeps the collider that
+    /// its path nodes and the other aircraft's AirCraftDestroyer see (AirCraftController).
+    /// </summary>
     public static void EnableColliders(Transform transform, bool enable)
     {
         foreach (Collider c in transform.GetComponentsInChildren<Collider>(true))
         {
-            c.enabled = enable;
+            if (c.transform != transform)
+            {
+                c.enabled = enable;
+            }
         }
     }
 
