@@ -10,7 +10,6 @@ public class AircraftTests : GameTest
 	{
 		var n = Box(Obj("Node", new Vector3(0, 50, z)), 2, true).AddComponent<AirCraftNodeController>();
 		n.AirCraftObject = a.gameObject;
-		n.FiringTargetTag = "";
 		return n;
 	}
 
@@ -31,7 +30,6 @@ public class AircraftTests : GameTest
 		a.CarriedObjects = new[] { s.gameObject, help.gameObject };
 		a.HasFixedGun = true;
 		var gun = Obj("Gun", new Vector3(0, 50, 1), a.transform).AddComponent<FixedGunTurretController>();
-		gun.FirstTargetTag = gun.SecondTargetTag = "";
 		gun.IsFiring = false;
 		gun.ShootingForward = gun.gameObject;
 		gun.ProjectileObject = Shot();

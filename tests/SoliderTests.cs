@@ -162,8 +162,6 @@ static class Scn
 		var s = g.AddComponent<SoliderController>();
 		s.TransportationType = t;
 		s.StartLife = parent == null;
-		s.FiringTargetTag = "";
-		s.DyingAudioClips = s.FallingAudioClips = new AudioClip[0];
 		s.Abdomen = s.RifleShootingForwardObject = s.RPGShootingForwardObject = Obj("Abdomen", pos, g.transform);
 		s.RifleObject = Obj("Rifle", pos, g.transform);
 		s.RPGObject = s.RPGRendererObject = s.RPGFixedProjectileObject = Obj("RPG", pos, g.transform);
@@ -194,7 +192,6 @@ static class Scn
 		g.AddComponent<AudioSource>();
 		g.AddComponent<Animator>();
 		var a = g.AddComponent<AirCraftController>();
-		a.RotorBlades = a.CarriedObjects = new GameObject[0];
 		a.ExplosionPosition = g;
 		a.HighExplosionParticleSystem = Prefab(name + "Boom");
 		Box(Obj("Hull", pos, g.transform, "Enemy"), 1).AddComponent<EnemyPart>().MainObject = g;
