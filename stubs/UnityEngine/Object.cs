@@ -11,8 +11,6 @@ namespace UnityEngine
 
         internal bool destroyed;
 
-        internal bool destroyPending;
-
         public static bool operator ==(Object a, Object b)
         {
             bool aNull = IsNull(a), bNull = IsNull(b);
