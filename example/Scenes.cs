@@ -190,7 +190,7 @@ public static class Scenes
         manager.SensitivityTouchRect = new Rect(0.35f, 0.88f, 0.3f, 0.1f);
         manager.SensitiviySliderSkin = new GUISkin();
 
-        GameObject terrain = new GameObject("Terrain") { tag = Tags.TerrainTag };
+        GameObject terrain = new GameObject("Terrain") { tag = Tags.TerrainTag, layer = 8 };
         Box(terrain, new Vector3(1000, 1, 1000), false).center = new Vector3(0, -0.5f, 0);
 
         TargetController target = Make<TargetController>("Base", Tags.TargetTag);

@@ -11,7 +11,7 @@ public class GunFiringFlare : MonoBehaviour
 
     void Start()
     {
-        SetVisible(FlareTimer > 0);
+        Utilities.SetVisiblity(transform, FlareTimer > 0);
     }
 
     void Update()
@@ -21,7 +21,7 @@ public class GunFiringFlare : MonoBehaviour
             FlareTimer -= Time.deltaTime;
             if (FlareTimer <= 0)
             {
-                SetVisible(false);
+                Utilities.SetVisiblity(transform, false);
             }
         }
     }
@@ -29,14 +29,6 @@ public class GunFiringFlare : MonoBehaviour
     public void FirieFlare()
     {
         FlareTimer = FlareInterval;
-        SetVisible(true);
-    }
-
-    private void SetVisible(bool visible)
-    {
-        foreach (Renderer rend in GetComponentsInChildren<Renderer>())
-        {
-            rend.enabled = visible;
-        }
+        Utilities.SetVisiblity(transform, true);
     }
 }
