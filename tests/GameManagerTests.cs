@@ -38,9 +38,6 @@ public class GameManagerTests : GameTest
     private void Build(bool enemy)
     {
         Manager = Make<GameManager>("GameManager", Tags.GameManagerTag);
-        foreach (FieldInfo f in typeof(GameManager).GetFields())
-            if (f.FieldType == typeof(GUIStyle))
-                f.SetValue(Manager, new GUIStyle());
         Manager.TimerRect = new Rect(0.45f, 0, 0.1f, 0.05f);
         Manager.HealthValueRect = new Rect(0.1f, 0.05f, 0.25f, 0.05f);
         Manager.RocketIconTexture = Tex("Rocket");
