@@ -81,7 +81,7 @@ public class WeaponTests : WeaponScene
             Make<TankController>("T", Tags.TankTag), Make<AirCraftController>("A", Tags.AirCraftTag),
             Make<NavyShipController>("N", Tags.NavyShipTag), Make<SoliderController>("S", Tags.SoliderTag),
             Make<ParachuteController>("P", Tags.ParachuteTag), Make<EnemyLivingController>("E", Tags.EnemyLivingTag),
-            Make<TankController>("Crate", "Crate"),
+            Make<RobotController>("R", Tags.RobotTag), Make<TankController>("Crate", "Crate"),
         };
         for (int i = 0; i < mains.Length; i++)
         {
@@ -94,8 +94,8 @@ public class WeaponTests : WeaponScene
             Box(part, 2);
             Shoot(Owner.Hero, 10 * i, -3);
         }
-        var b = Base(1, 70, 0);
-        Shoot(Owner.Hero, 70, -3);
+        var b = Base(1, 80, 0);
+        Shoot(Owner.Hero, 80, -3);
         Shoot(Owner.Enemy, 0, -3);
         Run(0.5f);
         Assert.All(mains, m => Assert.Equal(m.tag == "Crate" ? 10 : 9.5f, m.GetType().GetField("Health").GetValue(m)));
