@@ -31,11 +31,6 @@ namespace UnityEngine
             get { return states.Find(s => s.name == stateName); }
         }
 
-        public int GetClipCount()
-        {
-            return states.Count;
-        }
-
         public bool isPlaying
         {
             get { return states.Exists(s => s.enabled); }

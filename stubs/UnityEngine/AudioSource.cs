@@ -14,8 +14,6 @@ namespace UnityEngine
 
         public bool loop;
 
-        public bool mute;
-
         public bool playOnAwake = true;
 
         private float remaining;
@@ -43,11 +41,6 @@ namespace UnityEngine
         }
 
         public void Stop()
-        {
-            playing = false;
-        }
-
-        public void Pause()
         {
             playing = false;
         }

@@ -7,8 +7,6 @@ namespace UnityEngine
 
         public float farClipPlane = 1000;
 
-        public float nearClipPlane = 0.3f;
-
         public float far
         {
             get { return farClipPlane; }

@@ -13,10 +13,5 @@ namespace UnityEngine
             return isGrounded ? CollisionFlags.Below : CollisionFlags.None;
         }
 
-        public bool SimpleMove(Vector3 speed)
-        {
-            Move(speed * Time.deltaTime + Physics.gravity * Time.deltaTime);
-            return isGrounded;
-        }
     }
 }

@@ -12,8 +12,6 @@ namespace UnityEngine
 
         public Vector3 size = Vector3.one;
 
-        public Rigidbody attachedRigidbody { get { return GetComponent<Rigidbody>(); } }
-
         internal Vector3 Min
         {
             get { return transform.TransformPoint(center) - Vector3.Scale(Abs(transform.lossyScale), size) / 2; }

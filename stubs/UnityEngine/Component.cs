@@ -20,13 +20,9 @@ namespace UnityEngine
 
         public Component GetComponent(Type type) { return gameObject.GetComponent(type); }
 
-        public Component GetComponent(string type) { return gameObject.GetComponent(type); }
-
-        public T[] GetComponents<T>() where T : class { return gameObject.GetComponents<T>(); }
-
         public T[] GetComponentsInChildren<T>() where T : class { return gameObject.GetComponentsInChildren<T>(); }
 
-        public T[] GetComponentsInChildren<T>(bool includeInactive) where T : class { return gameObject.GetComponentsInChildren<T>(includeInactive); }
+        public T[] GetComponentsInChildren<T>(bool includeInactive) where T : class { return gameObject.GetComponentsInChildren<T>(); }
 
         public T GetComponentInChildren<T>() where T : class { return gameObject.GetComponentInChildren<T>(); }
 

@@ -48,12 +48,6 @@ namespace UnityEngine
 
         public static void Label(Rect position, string text) { Record("Label", position, text); }
         public static void Label(Rect position, string text, GUIStyle style) { Record("Label", position, text); }
-        public static void Label(Rect position, Texture image) { Record("Label", position, Name(image)); }
-        public static void Label(Rect position, Texture image, GUIStyle style) { Record("Label", position, Name(image)); }
-        public static void Label(Rect position, GUIContent content, GUIStyle style) { Record("Label", position, content.text ?? Name(content.image)); }
-
-        public static void Box(Rect position, string text) { Record("Box", position, text); }
-        public static void Box(Rect position, string text, GUIStyle style) { Record("Box", position, text); }
 
         public static void DrawTexture(Rect position, Texture image) { Record("Texture", position, Name(image)); }
         public static void DrawTexture(Rect position, Texture image, ScaleMode scaleMode) { Record("Texture", position, Name(image)); }
@@ -75,11 +69,6 @@ namespace UnityEngine
             return Clicked(position);
         }
 
-        public static bool Button(Rect position, GUIContent content, GUIStyle style)
-        {
-            Record("Button", position, content.text ?? Name(content.image));
-            return Clicked(position);
-        }
 
         /// <summary>Cells fill the rect, xCount to a row; returns the clicked cell, else selected.</summary>
         public static int SelectionGrid(Rect position, int selected, string[] texts, int xCount, GUIStyle style)

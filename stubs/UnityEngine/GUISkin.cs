@@ -9,9 +9,6 @@ namespace UnityEngine
         public GUIStyle label = new GUIStyle();
         public GUIStyle horizontalSlider = new GUIStyle();
         public GUIStyle horizontalSliderThumb = new GUIStyle();
-        public GUIStyle verticalSlider = new GUIStyle();
-        public GUIStyle verticalSliderThumb = new GUIStyle();
         public GUIStyle toggle = new GUIStyle();
-        public GUIStyle textField = new GUIStyle();
     }
 }

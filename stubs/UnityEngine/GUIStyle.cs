@@ -47,9 +47,5 @@ namespace UnityEngine
             name = other.name;
         }
 
-        public static GUIStyle none
-        {
-            get { return new GUIStyle(); }
-        }
     }
 }

@@ -16,8 +16,6 @@ namespace UnityEngine
         /// <summary>A prefab template: built by the host for a prefab field, never runs.</summary>
         internal bool isTemplate;
 
-        internal bool activeSelf = true;
-
         public GameObject() : this("New Game Object")
         {
         }
@@ -39,16 +37,6 @@ namespace UnityEngine
             get { return this; }
         }
 
-        public bool activeInHierarchy
-        {
-            get { return activeSelf && (transform.parent == null || transform.parent.gameObject.activeInHierarchy); }
-        }
-
-        public void SetActive(bool value)
-        {
-            activeSelf = value;
-        }
-
         /// <summary>True for a template and everything under it.</summary>
         internal bool IsTemplate
         {
@@ -57,7 +45,7 @@ namespace UnityEngine
 
         internal bool Running
         {
-            get { return !destroyed && !IsTemplate && activeInHierarchy; }
+            get { return !destroyed && !IsTemplate; }
         }
 
         public T AddComponent<T>() where T : Component
@@ -91,32 +79,10 @@ namespace UnityEngine
             return null;
         }
 
-        public Component GetComponent(string type)
-        {
-            foreach (Component c in components)
-                if (!c.destroyed && c.GetType().Name == type)
-                    return c;
-            return null;
-        }
-
-        public T[] GetComponents<T>() where T : class
-        {
-            var found = new List<T>();
-            foreach (Component c in components)
-                if (!c.destroyed && c is T t)
-                    found.Add(t);
-            return found.ToArray();
-        }
-
         public T[] GetComponentsInChildren<T>() where T : class
         {
-            return GetComponentsInChildren<T>(false);
-        }
-
-        public T[] GetComponentsInChildren<T>(bool includeInactive) where T : class
-        {
             var found = new List<T>();
-            foreach (GameObject go in Descendants(includeInactive))
+            foreach (GameObject go in Descendants())
                 foreach (Component c in go.components)
                     if (!c.destroyed && c is T t)
                         found.Add(t);
@@ -130,13 +96,13 @@ namespace UnityEngine
         }
 
         /// <summary>This object and every descendant, depth first.</summary>
-        internal IEnumerable<GameObject> Descendants(bool includeInactive = true)
+        internal IEnumerable<GameObject> Descendants()
         {
-            if (destroyed || (!includeInactive && !activeSelf))
+            if (destroyed)
                 yield break;
             yield return this;
             foreach (Transform child in transform.children.ToArray())
-                foreach (GameObject go in child.gameObject.Descendants(includeInactive))
+                foreach (GameObject go in child.gameObject.Descendants())
                     yield return go;
         }
 
@@ -165,11 +131,6 @@ namespace UnityEngine
                 if (go.tag == tag)
                     return go;
             return null;
-        }
-
-        public static GameObject FindWithTag(string tag)
-        {
-            return FindGameObjectWithTag(tag);
         }
 
         public static GameObject[] FindGameObjectsWithTag(string tag)
@@ -226,7 +187,7 @@ namespace UnityEngine
 
         public void BroadcastMessage(string methodName, object value, SendMessageOptions options)
         {
-            Messages.Send(Descendants(false), methodName, value, options);
+            Messages.Send(Descendants(), methodName, value, options);
         }
     }
 }

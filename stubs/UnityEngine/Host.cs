@@ -280,12 +280,6 @@ namespace UnityEngine
             Input.next.click = new Vector2(x, Screen.height - y);
         }
 
-        /// <summary>A touch that moves by delta in this frame; GUI sees no click.</summary>
-        public static void Drag(float x, float y, float dx, float dy)
-        {
-            Input.next.touches.Add(new Touch { position = new Vector2(x, y), deltaPosition = new Vector2(dx, dy), phase = TouchPhase.Moved, fingerId = Input.next.touches.Count });
-        }
-
         public static void Button(string name)
         {
             Input.next.buttonsDown.Add(name);

@@ -53,16 +53,6 @@ namespace UnityEngine
             return current.keysDown.Contains(key);
         }
 
-        public static bool GetMouseButtonDown(int button)
-        {
-            return button == 0 && current.click.HasValue;
-        }
-
-        public static Vector3 mousePosition
-        {
-            get { return current.click.HasValue ? new Vector3(current.click.Value.x, Screen.height - current.click.Value.y, 0) : Vector3.zero; }
-        }
-
         internal static void BeginFrame()
         {
             current = next;

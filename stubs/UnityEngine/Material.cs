@@ -12,8 +12,6 @@ namespace UnityEngine
 
         private readonly Dictionary<string, Vector2> textureScales = new Dictionary<string, Vector2>();
 
-        private readonly Dictionary<string, Texture> textures = new Dictionary<string, Texture>();
-
         public Material(Shader shader)
         {
             this.shader = shader;
@@ -27,19 +25,12 @@ namespace UnityEngine
             name = source.name;
             colors = new Dictionary<string, Color>(source.colors);
             textureScales = new Dictionary<string, Vector2>(source.textureScales);
-            textures = new Dictionary<string, Texture>(source.textures);
         }
 
         public Color color
         {
             get { return GetColor("_Color"); }
             set { SetColor("_Color", value); }
-        }
-
-        public Texture mainTexture
-        {
-            get { return textures.TryGetValue("_MainTex", out Texture t) ? t : null; }
-            set { textures["_MainTex"] = value; }
         }
 
         public Vector2 mainTextureScale

@@ -33,16 +33,5 @@ namespace UnityEngine
             return null;
         }
 
-        public void StopAllCoroutines()
-        {
-            foreach (Coroutine c in coroutines)
-                c.done = true;
-            coroutines.Clear();
-        }
-
-        public static void print(object message)
-        {
-            Debug.Log(message);
-        }
     }
 }

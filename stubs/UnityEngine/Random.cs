@@ -16,8 +16,6 @@ namespace UnityEngine
             return min + (float)source.NextDouble() * (max - min);
         }
 
-        public static float value { get { return (float)source.NextDouble(); } }
-
         public static void InitState(int seed)
         {
             source = new System.Random(seed);

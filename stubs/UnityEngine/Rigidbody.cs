@@ -27,16 +27,6 @@ namespace UnityEngine
                 velocity += force / mass;
         }
 
-        public void AddExplosionForce(float explosionForce, Vector3 explosionPosition, float explosionRadius)
-        {
-            Vector3 away = transform.position - explosionPosition;
-            float distance = away.magnitude;
-            if (explosionRadius > 0 && distance > explosionRadius)
-                return;
-            float falloff = explosionRadius > 0 ? 1 - distance / explosionRadius : 1;
-            AddForce(away.normalized * explosionForce * falloff);
-        }
-
         internal void Integrate(float dt)
         {
             if (isKinematic)

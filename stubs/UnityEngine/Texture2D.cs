@@ -19,11 +19,6 @@ namespace UnityEngine
             pixels[Index(x, y)] = color;
         }
 
-        public Color GetPixel(int x, int y)
-        {
-            return pixels[Index(x, y)];
-        }
-
         private int Index(int x, int y)
         {
             x = ((x % width) + width) % width;

@@ -5,8 +5,6 @@ namespace UnityEngine
     {
         public static float deltaTime { get; internal set; }
 
-        public static float fixedDeltaTime { get { return Host.FixedStep; } }
-
         public static float timeScale = 1;
 
         public static float time { get; private set; }

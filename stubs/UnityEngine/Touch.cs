@@ -11,8 +11,6 @@ namespace UnityEngine
 
         public float deltaTime { get; set; }
 
-        public int tapCount { get; set; }
-
         public TouchPhase phase { get; set; }
     }
 }
