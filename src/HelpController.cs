@@ -1,9 +1,9 @@
 using UnityEngine;
 
 /// <summary>
-/// A help drop carried by an aircraft. Go releases it to fall; on landing (terrain layer 8 within
-/// LandingDistance under it) it gives Health to each target that needs it, scores on the
-/// GameManager and fades out.
+/// A help drop carried by an aircraft. Go releases it to fall, only once; on landing (terrain
+/// layer 8 within LandingDistance under it) it gives Health to each target that needs it, scores
+/// on the GameManager and fades out.
 /// </summary>
 public class HelpController : MonoBehaviour
 {
@@ -17,8 +17,15 @@ public class HelpController : MonoBehaviour
 
     private bool IsGo;
 
+    private bool IsReleased;
+
     public void Go()
     {
+        if (IsReleased)
+        {
+            return;
+        }
+        IsReleased = true;
         transform.parent = null;
         rigidbody.isKinematic = false;
         rigidbody.useGravity = true;

@@ -48,13 +48,14 @@ public class Utilities
 
     /// <summary>
     /// Switches the colliders under the object, not its own: an aircraft keeps the collider that
-    /// its path nodes and the other aircraft's AirCraftDestroyer see (AirCraftController).
+    /// its path nodes and the other aircraft's AirCraftDestroyer see (AirCraftController). Hit
+    /// zones, whose tag contains the enemy tag, are left to StopEnemyColliders.
     /// </summary>
     public static void EnableColliders(Transform transform, bool enable)
     {
         foreach (Collider c in transform.GetComponentsInChildren<Collider>(true))
         {
-            if (c.transform != transform)
+            if (c.transform != transform && !c.tag.Contains(Tags.EnemyTag))
             {
                 c.enabled = enable;
             }

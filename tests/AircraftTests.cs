@@ -69,7 +69,7 @@ public class AircraftTests : GameTest
 		skid.AddComponent<AirCraftSoliderkillingPartController>();
 		Run(0.5f);
 		a.ReleaseCarriedObject(0);
-		Hit(a.transform.Find("Hull"), 1);
+		Object.Instantiate(WeaponScene.Shell(1, 50)).GetComponent<ProjectileController>().go(ProjectileController.ProjectileOwner.Hero, Vector3.forward, new Vector3(0, 20, -3));
 		Run(1);
 		Assert.True(!a.rigidbody.isKinematic && a.transform.position.y < 19 && skid.collider.enabled);
 		Assert.False(drop.IsAlive() || drop.IsOnGround() || !under.IsAlive());
@@ -115,7 +115,7 @@ public class AircraftTests : GameTest
 	}
 
 	[Fact]
-	public void HelpDropHealsTheBaseAndGivesAmmunition()
+	public void HelpDropHealsTheBaseAndGivesAmmunitionOnce()
 	{
 		Manager();
 		TargetController hurt = Target(new Vector3(0, 0.5f, 0)), full = Target(new Vector3(5, 0.5f, 0));
@@ -123,14 +123,18 @@ public class AircraftTests : GameTest
 		var a = Heli("Heli", Vector3.up * 20);
 		var help = Help(a);
 		a.CarriedObjects = new[] { help.gameObject };
+		var n = Box(Obj("Node", a.transform.position), 2, true).AddComponent<AirCraftNodeController>();
+		n.AirCraftObject = a.gameObject;
+		n.Waite = true;
+		n.ReleaseObjectsIndexes = new[] { 0 };
+		a.NextNode = n.gameObject;
 		Step();
 		int ammo = rockets.RocketAmmoCount;
 		hurt.projectileHit(0.5f, Vector3.zero);
-		a.ReleaseCarriedObject(0);
 		Run(2.5f);
 		Assert.Equal(0.7f, hurt.Health, 4);
-		Assert.True(full.Health == 1 && rockets.RocketAmmoCount == ammo + 10);
-		Run(2.1f);
-		Assert.True(help == null);
+		Run(1.5f);
+		Assert.Equal(0.7f, hurt.Health, 4);
+		Assert.True(full.Health == 1 && rockets.RocketAmmoCount == ammo + 10 && help == null);
 	}
 }

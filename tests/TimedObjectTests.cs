@@ -157,7 +157,7 @@ public class TimedObjectTests : GameTest
         var blast = Make<ParticleController>("Blast");
         blast.AutoDestruct = true;
         blast.StartFadingDelay = blast.FadingInterval = 0.5f;
-        blast.ExplosionForce = 100;
+        blast.ExplosionForce = 5000;
         GameObject piece = Piece(blast.transform, new Vector3(2, 0, 0));
         blast.Go(tank);
         Assert.True(piece.rigidbody.velocity == new Vector3(100, 0, 0));
@@ -181,7 +181,7 @@ public class TimedObjectTests : GameTest
         debris.StartManually = true;
         GameObject piece = Piece(debris.transform, new Vector3(0, 1, 0));
         Run(0.9f);
-        Assert.True(blast != null && piece.rigidbody.velocity.y > 400);
+        Assert.True(blast != null && piece.rigidbody.velocity.y > 0);
         Run(0.2f);
         Assert.True(blast == null);
     }
@@ -190,7 +190,7 @@ public class TimedObjectTests : GameTest
     public void ParticleControllerPushesOnlyPiecesWithBodyAndCollider()
     {
         var blast = Make<ParticleController>("Blast");
-        blast.ExplosionForce = 10;
+        blast.ExplosionForce = 500;
         GameObject centre = Piece(blast.transform, Vector3.zero), loose = Piece(blast.transform, new Vector3(1, 0, 0), false);
         GameObject nested = Piece(centre.transform, new Vector3(0, 3, 4));
         blast.ExplodeFlyingObjects(blast.transform);

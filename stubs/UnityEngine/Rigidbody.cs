@@ -1,5 +1,5 @@
-// Stand-in for Unity's Rigidbody: a non-kinematic body with gravity falls; forces change its
-// velocity by force / mass. Not Unity's code; see README.md.
+// Stand-in for Unity's Rigidbody: a non-kinematic body with gravity falls; a force acts for one
+// fixed step, changing its velocity by force x step / mass. Not Unity's code; see README.md.
 namespace UnityEngine
 {
     public class Rigidbody : Component
@@ -16,15 +16,7 @@ namespace UnityEngine
 
         public void AddForce(Vector3 force)
         {
-            AddForce(force, ForceMode.Force);
-        }
-
-        public void AddForce(Vector3 force, ForceMode mode)
-        {
-            if (mode == ForceMode.VelocityChange)
-                velocity += force;
-            else
-                velocity += force / mass;
+            velocity += force * Host.FixedStep / mass;
         }
 
         internal void Integrate(float dt)
