@@ -8,7 +8,7 @@ public class AircraftTests : GameTest
 {
 	static AirCraftNodeController Node(AirCraftController a, float z)
 	{
-		var n = Box(Obj("Node", new Vector3(0, 50, z)), 2, true).AddComponent<AirCraftNodeController>();
+		var n = Box(Obj("Node", new Vector3(0, a.transform.position.y, z)), 2, true).AddComponent<AirCraftNodeController>();
 		n.AirCraftObject = a.gameObject;
 		return n;
 	}
@@ -123,8 +123,7 @@ public class AircraftTests : GameTest
 		var a = Heli("Heli", Vector3.up * 20);
 		var help = Help(a);
 		a.CarriedObjects = new[] { help.gameObject };
-		var n = Box(Obj("Node", a.transform.position), 2, true).AddComponent<AirCraftNodeController>();
-		n.AirCraftObject = a.gameObject;
+		var n = Node(a, 0);
 		n.Waite = true;
 		n.ReleaseObjectsIndexes = new[] { 0 };
 		a.NextNode = n.gameObject;
