@@ -421,6 +421,11 @@ for(int i=0; i< ReleasedObjects.Count; i++)
 	
 	public void StartFalling()
 	{
+		if(IsShotDown)
+		{
+			return;
+		}
+		
 		if( ((int)type)==0 )
 		{
 			Health=0;

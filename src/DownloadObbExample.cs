@@ -39,7 +39,7 @@ public class DownloadObbExample : MonoBehaviour
 	private string TitleText = string.Empty;
 	
 	private string expansionName="main.1.com.raldatro.worldwar3.obb";
-	private string ExpansionUrl="http://203.0.113.25/worldwar3/targets/android/main.1.com.raldatro.worldwar3.zip";
+	private string ExpansionUrl="https://203.0.113.25/worldwar3/targets/android/main.1.com.raldatro.worldwar3.zip";
 	
 	private string ExpansionKey="Expansion";
 	
@@ -165,6 +165,8 @@ public class DownloadObbExample : MonoBehaviour
 						}
 						
 						tempMessage="size:"+(www.bytes!=null?""+www.bytes.Length : ExpansionUrl );
+						
+						Directory.CreateDirectory(expPath);
 						
 						FileStream stream=File.Create(mainExpansionFile);
 						

@@ -10,11 +10,12 @@ public class ExplosionObject : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Hero and enemy hits count the same. The effect spawns once Health reaches 0 or below.
+	/// Hero and enemy hits count the same. The effect spawns once, on the hit that takes Health to 0
+	/// or below.
 	/// </summary>
 	private void Explode(float ProjectilePower){
 		Health -= ProjectilePower;
-		if(Health <= 0){
+		if(Health <= 0 && Health + ProjectilePower > 0){
 			Instantiate(ExplosionParticleSystem, transform.position, transform.rotation);
 			if(audio != null){
 				audio.Play();

@@ -190,13 +190,13 @@ public class FixedGunTurretController : MonoBehaviour {
 	}
 	public void ProcessRadar(){
 		// RadarEnabled latches, so entering range turns firing on only the first time. Leaving
-		// range turns it off on every step.
+		// range turns it and its sound off on every step.
 		if(EnableIfInRadarRange && !RadarEnabled && Vector3.Distance(transform.position, FiringTarget.transform.position) <= RadarDistance){
 			RadarEnabled= true;
 			IsFiring= true;
 		}
 		if(DisableIfOutOfRadarRange && Vector3.Distance(transform.position, FiringTarget.transform.position) > RadarDistance){
-			IsFiring= false;
+			DisableFixedGunFiring();
 		}
 	}
 	/// <summary>

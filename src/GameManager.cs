@@ -635,6 +635,7 @@ public class GameManager : MonoBehaviour
             {
                 Destroy(temp.gameObject);
                 list.RemoveAt(i);
+                i--;
             }
         }
     }
@@ -1091,7 +1092,7 @@ public class GameManager : MonoBehaviour
     /// Touches inside SensitivityTouchRectPosition map their x position onto the slider range. With
     /// a slider at x 100 and width 200, a touch at x 150 gives p 0.25. With a range of 1 to 5, the
     /// sensitivity becomes 2. p is not clamped here, so a touch left of the slider gives p below 0.
-    /// Settings are written on every matching touch.
+    /// Settings are written on every matching touch, and when the slider itself is moved.
     /// </summary>
     private void drawSensitivitySlider()
     {
@@ -1100,6 +1101,12 @@ public class GameManager : MonoBehaviour
             GUI.skin = SensitiviySliderSkin;
 
             float d = GUI.HorizontalSlider(SensitivityRectPosition, SettingsController.RotationSensitivity, SettingsController.RotationSensitivityMin, SettingsController.RotationSensitivityMax);
+
+            if (d != SettingsController.RotationSensitivity)
+            {
+                SettingsController.RotationSensitivity = d;
+                SettingsController.WriteSettings();
+            }
 
             if (Input.touchCount > 0)
             {

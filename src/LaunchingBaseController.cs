@@ -134,6 +134,11 @@ public class LaunchingBaseController : MonoBehaviour
 		   TransportController controller=enemy.GetComponent<TransportController>();
 		   controller.Destructor();
 		  }
+		  else  if(enemy.tag.Contains(Tags.RobotTag))
+		  {
+		   RobotController controller=enemy.GetComponent<RobotController>();
+		   controller.Destructor();
+		  }
 		   else  if(enemy.tag.Contains(Tags.SoliderTag))
 		  {
 		   SoliderController controller=enemy.GetComponent<SoliderController>();

@@ -137,10 +137,9 @@ public class OptionsController : MonoBehaviour {
 	private void ProcessSelection () {
 		// display selection grid and save it to current selection 
 		int SelectionTemp = GUI.SelectionGrid (ButtonsToolBarRectPosition , selection , ButtonsLabel , 1 , ButtonStyle);
-		// if exactly one touch
-		if (Input.touchCount == 1) {
-			// A selection is applied only with exactly one touch down; with no touch, the grid
-			// result is dropped.
+		// if one touch, or none for the mouse
+		if (Input.touchCount <= 1) {
+			// A selection is applied with one touch down, or with no touch from a mouse click.
 			selection = SelectionTemp;
 			HandleSelection () ;
 		}

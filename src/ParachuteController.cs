@@ -195,7 +195,7 @@ public class ParachuteController : MonoBehaviour {
 	public float GroundDistance () {
 		RaycastHit hit;
 		// only hit objects on the terrain layer 
-		int mask = 1 << 8;
+		int mask = 1 << TerrainLayerId;
 		if (Physics.Raycast(new Ray( ContactPointObject.transform.position, Vector3.down), out hit, 
 			Mathf.Infinity,mask))
 		{

@@ -33,6 +33,13 @@ public class RobotController : MonoBehaviour
 		}
 	}
 
+	/// <summary>
+	/// Its launching base is destroyed: a hit that takes all its health.
+	/// </summary>
+	public void Destructor(){
+		projectileHit(Health + 1, Vector3.zero);
+	}
+
 	public void LaunchingBaseInterface(GameObject node){
 		NextNode= node;
 		StartMoving= true;

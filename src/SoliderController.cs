@@ -466,7 +466,7 @@ public class SoliderController : MonoBehaviour
                 case SoliderAction.StoppingAndShooting:
                     if ( RPGWaitingTimer >= RPGWaitingInterval )
                     {
-                        if ( RPGFiredProjectilesCount <= RPGProjectilesCount )
+                        if ( RPGFiredProjectilesCount < RPGProjectilesCount || ! RPGProjectileFired )
                         {                                                       
                             ShootingRPG();
                         }else
@@ -493,11 +493,11 @@ public class SoliderController : MonoBehaviour
         /// <summary>
         /// Starts one shooting clip at a time, and only while facing the target. The rocket is
         /// spawned at half the clip length. RPGProjectileFired makes sure each clip play launches
-        /// at most one rocket.
+        /// at most one rocket, and keeps the burst going until the last clip's rocket is out.
         /// </summary>
         void ShootingRPG()
         {
-            if ( RPGFiredProjectilesCount <= RPGProjectilesCount )
+            if ( RPGFiredProjectilesCount < RPGProjectilesCount || ! RPGProjectileFired )
             {        
                 if ( ! animation.IsPlaying( RPGShootingAnim ) )
                 {                
@@ -755,8 +755,9 @@ public class SoliderController : MonoBehaviour
             {                                 
                 KilledByProjectile = true;
                 ProjectileExplosionDirection = Direction;
+                bool parachuteAttached = IsParachuteAttached;
                 StartDying();
-                if ( ! IsParachuteAttached )
+                if ( ! parachuteAttached )
                 {
                     // The push scales with hit power. ExplosionForce 1000, MaxProjectilePower 1
                     // and power 0.5 give a 500 force along Direction on each child rigidbody.

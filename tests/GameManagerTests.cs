@@ -120,6 +120,11 @@ public class GameManagerTests : GameTest
         Host.Touch(330, 30);
         Host.Step();
         Assert.Equal(0.1f, SettingsController.RotationSensitivity, 3);
+        // A mouse click on the slider at x 500 sets half the range, and it is stored.
+        Host.Click(500, Screen.height - 30);
+        Host.Step();
+        SettingsController.ReadSettings();
+        Assert.Equal(0.1f + 1.9f * 0.5f, SettingsController.RotationSensitivity, 3);
 
         Host.TouchOn("[Options]");
         Host.Step();

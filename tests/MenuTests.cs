@@ -181,6 +181,11 @@ public class MenuTests : ScreenTest
         Touch("Retry");
         Assert.Equal(2, Builds);
         Assert.Equal(1, Application.loadedLevel);
+        // A mouse click, with no touch, works the same.
+        Host.Step();
+        Assert.True(Host.ClickOn("Retry"));
+        Host.Step();
+        Assert.Equal(3, Builds);
     }
 
     [Fact]

@@ -38,6 +38,8 @@ public class TurretTests : WeaponScene
         flare.gameObject.AddComponent<GunFiringFlare>();
         gun.EnableIfInRadarRange = gun.DisableIfOutOfRadarRange = true;
         gun.RadarDistance = 30;
+        AudioSource sound = gun.gameObject.AddComponent<AudioSource>();
+        (sound.clip, sound.loop) = (new AudioClip("Firing", 1), true);
         gun.transform.position = V(0, -100);
         Run(0.5f);
         Assert.Equal((0, false), (Shells().Length, flare.enabled));
@@ -53,6 +55,14 @@ public class TurretTests : WeaponScene
         Run(1);
         Assert.Empty(Shells());
         gun.transform.rotation = Quaternion.identity;
+        Run(0.1f);
+        Assert.True(sound.isPlaying);
+        // Leaving the radar range stops the firing and its looping sound.
+        gun.transform.position = V(0, -100);
+        Step();
+        Assert.False(sound.isPlaying);
+        gun.transform.position = Vector3.zero;
+        gun.StartTurretInterface();
         gun.BroadcastMessage("FiringNodeDestructed");
         Run(1);
         Assert.Empty(Shells());

@@ -195,7 +195,9 @@ public class VehicleTests : GameTest
         (soldier.RifleObject = soldier.RifleShootingForwardObject = Child("Rifle", soldier)).AddComponent<MeshRenderer>();
         var robot = Enemy<RobotController>("Robot", "Robot");
         var robotPart = Part(robot);
-        var b = Base((tank, 0.1f), (soldier, 0.2f), (robot, 0.3f), (late, 60));
+        var lateRobot = Enemy<RobotController>("LateRobot", "Robot");
+        var lateRobotPart = Part(lateRobot);
+        var b = Base((tank, 0.1f), (soldier, 0.2f), (robot, 0.3f), (late, 60), (lateRobot, 60));
         b.HideSoliders = true;
         b.Starter = Obj("Starter", Tags.LaunchingStarterTag, 50, 1);
         var other = Obj("Other", Tags.LaunchingStarterTag, 0, 1);
@@ -209,7 +211,7 @@ public class VehicleTests : GameTest
         b.Destructor();
         robotPart.ProjectileHit(1, F);
         Host.Step();
-        Assert.True(robotPart.collider.enabled && !latePart.collider.enabled);
+        Assert.True(robotPart.collider.enabled && !latePart.collider.enabled && !lateRobotPart.collider.enabled);
         robotPart.ProjectileHit(0.1f, F);
         Host.Run(1.9f);
         Assert.True(!robotPart.collider.enabled && robot);
