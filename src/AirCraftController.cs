@@ -307,7 +307,7 @@ public class AirCraftController : MonoBehaviour
 		
 		if(EngineExploded)
 		{
-			if( ((int)type)==0 )
+			if(type==Type.Hero)
 			{
 				if(FadingTimer < FadeInterval)
 				{
@@ -384,7 +384,7 @@ public class AirCraftController : MonoBehaviour
 	{
 		Health-= explosionPower;
 		
-		if(((int)type)==0)
+		if(type==Type.Hero)
 		{
 			BroadcastMessage("SetTargetHealth",Health,SendMessageOptions.DontRequireReceiver);
 		}
@@ -426,7 +426,7 @@ for(int i=0; i< ReleasedObjects.Count; i++)
 			return;
 		}
 		
-		if( ((int)type)==0 )
+		if(type==Type.Hero)
 		{
 			Health=0;
 			
