@@ -77,8 +77,6 @@ public class FixedGunTurretController : MonoBehaviour {
 					EnableSecondTarget();
 				}
 
-			float firingTargetAngle= Quaternion.LookRotation((FiringTarget.transform.position-ShootingForward.transform.position).normalized).eulerAngles.y;
-			
 			// Inside the arc, the looping audio starts once. Outside it, the audio stops and the
 			// timer resets, so fire resumes at once on re-entry.
 			if(RealDifference() <= ShootingAngleRange){

@@ -28,7 +28,7 @@ public class TimeLineCreator : MonoBehaviour
         {
             yield return StartCoroutine("PauseForInterval");
 
-            GameObject o = (GameObject)Instantiate(Objects[0], Transforms[0].position, Transforms[0].rotation);
+            Instantiate(Objects[0], Transforms[0].position, Transforms[0].rotation);
             TimeLine.RemoveAt(0);
             Objects.RemoveAt(0);
             Transforms.RemoveAt(0);
