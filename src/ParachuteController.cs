@@ -21,7 +21,7 @@ public class ParachuteController : MonoBehaviour {
 	public float Health = 0.1f;
 
 	private Vector3 defaultForward; // initial local forward direction 
-	private Vector3 defaultLocalPosition; // initial local position  
+	private Vector3 defaultPosition; // initial position  
 
 	// distance from ground to parachute   in wich parachte animation takes a place
 	public float TouchAnimationStartDistance = 1.5f; 
@@ -32,7 +32,7 @@ public class ParachuteController : MonoBehaviour {
 
 	private bool isAboutToTouch ;
 
-	private bool IsOpened ;
+	private bool IsOpening ;
 
 	private bool isAttached = true;
 
@@ -69,8 +69,8 @@ public class ParachuteController : MonoBehaviour {
 		// to it.
 		defaultForward = new Vector3 (transform.forward.x,transform.forward.y,
 		                              transform.forward.z);
-		// save local position 
-		defaultLocalPosition = new Vector3 (transform.position.x ,transform.position.y ,
+		// save position 
+		defaultPosition = new Vector3 (transform.position.x ,transform.position.y ,
 		                                    transform.position.z);
 		// Physics runs but gravity is off, so the parachute does not fall until Disattach or
 		// FallWithCarriedObject turns gravity on.
@@ -84,9 +84,9 @@ public class ParachuteController : MonoBehaviour {
 	// Update is called once per frame
 	void Update () {
 		
-		// Go sets IsOpened; after EnableInterval seconds (1 by default) the open animation plays,
-		// and IsOpened is cleared so it never repeats.
-		if (play && IsOpened) {
+		// Go sets IsOpening; after EnableInterval seconds (1 by default) the open animation plays,
+		// and IsOpening is cleared so it never repeats.
+		if (play && IsOpening) {
 			// if it's about time to open parachute 
 			
 			EnableTimer += Time.deltaTime;
@@ -101,7 +101,7 @@ public class ParachuteController : MonoBehaviour {
 				// after the animation has occured 
 				SetVisibility (true);
 				collider.enabled = true;
-				IsOpened = false;
+				IsOpening = false;
 				IsParachuteOpened = true;
 			}
 		}
@@ -209,7 +209,7 @@ public class ParachuteController : MonoBehaviour {
 		IsGo = true; // start flying in physical manner 
 		EnableTimer = 0.0f;
 		// Restarts the open timer; Update plays the open animation once EnableInterval has passed.
-		IsOpened = true;
+		IsOpening = true;
 		// disable collider 
 		collider.enabled = false;
 		rigidbody.isKinematic = false;
@@ -217,7 +217,7 @@ public class ParachuteController : MonoBehaviour {
 		
 	}
 	
-	public void projectileHit(float projectilePower, Vector3 distance){
+	public void projectileHit(float projectilePower, Vector3 projectileForward){
 		// Health is 0.1 by default, so a single hit of power 0.1 or more destroys the parachute.
 		Health -= projectilePower;	
 		if (Health <= 0) {

@@ -44,7 +44,7 @@ public class TouchScroller : MonoBehaviour
     private bool OnGuiFrame = true;
     private float FrameInterval = 0.04f;
     private float FocusDistanceFromCenter;
-    private float StopDistancePercentFromCenter;
+    private float StopDistanceFromCenter;
     public float HorizontalCalibrationSpeed = 1f;
     public float VerticalCalibrationSpeed = 1f;
     public float FocusDampingSpeed = 0.3f;
@@ -122,7 +122,7 @@ public class TouchScroller : MonoBehaviour
             // These zones scale with screen width. At width 1000: dead zone 10 px, damped zone 50
             // px, still-working radius 200 px.
             FocusDistanceFromCenter = MaxFocusDistancePercentFromCenter * Screen.width;
-            StopDistancePercentFromCenter = MaxStopDistancePercentFromCenter * Screen.width;
+            StopDistanceFromCenter = MaxStopDistancePercentFromCenter * Screen.width;
             StillWorkingDistance = Screen.width * StillWorkingDistancePercent;
         }
     }
@@ -250,7 +250,7 @@ public class TouchScroller : MonoBehaviour
         float distanceAbsX = Mathf.Abs(ScrollerRectPosition.x - ScrollerCenterXReal);
         float distanceAbsY = Mathf.Abs(ScrollerRectPosition.y - ScrollerCenterYReal);
 
-        if (distanceAbsX < StopDistancePercentFromCenter)
+        if (distanceAbsX < StopDistanceFromCenter)
         {
             horizontlSpeed = 0f;
         }
@@ -263,7 +263,7 @@ public class TouchScroller : MonoBehaviour
                 (distanceAbsX < FocusDistanceFromCenter ? FocusDampingSpeed : 1f);
         }
 
-        if (distanceAbsY < StopDistancePercentFromCenter)
+        if (distanceAbsY < StopDistanceFromCenter)
         {
             verticalSpeed = 0f;
         }
