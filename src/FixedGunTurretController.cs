@@ -104,9 +104,9 @@ public class FixedGunTurretController : MonoBehaviour {
 		float FirstHalf= 180;
 		float FullAngle= 360;
 		
-		float greater= firingTargetAngle - ShootingForward.transform.eulerAngles.y;
+		float difference= firingTargetAngle - ShootingForward.transform.eulerAngles.y;
 		
-		float real= Mathf.Abs(greater);
+		float real= Mathf.Abs(difference);
 		
 		
 		if(firingTargetAngle <= FirstHalf){

@@ -133,16 +133,16 @@ public class FlakController : MonoBehaviour {
 		if(MotorLeftRight){
 			float MouseValue= Input.GetAxis("Mouse X");
 			// The keyboard axis is used only when the mouse axis is exactly 0.
-			float TouchMAxisValue= (Mathf.Abs(MouseValue) > 0) ? MouseValue : Input.GetAxis("Horizontal");
-			float MouseCalibratedValue= TouchMAxisValue*mouseCallibration;
+			float AxisValue= (Mathf.Abs(MouseValue) > 0) ? MouseValue : Input.GetAxis("Horizontal");
+			float MouseCalibratedValue= AxisValue*mouseCallibration;
 			float moveAngleSpeed= checkSpeedLimit(MotorMovingSpeed*MouseCalibratedValue*Time.deltaTime);
 			
 			yAngle += (moveAngleSpeed * SettingsController.RotationSensitivity);
 			checkYAngleLimit();
 		}else if(MotorUpDown){
 			float MouseValue= -Input.GetAxis("Mouse Y");
-			float TouchMAxisValue= (Mathf.Abs(MouseValue) > 0) ? MouseValue : -Input.GetAxis("Vertical");
-			float MouseCalibratedValue= TouchMAxisValue*mouseCallibration;
+			float AxisValue= (Mathf.Abs(MouseValue) > 0) ? MouseValue : -Input.GetAxis("Vertical");
+			float MouseCalibratedValue= AxisValue*mouseCallibration;
 			float moveAngleSpeed= checkSpeedLimit(MotorMovingSpeed*MouseCalibratedValue*Time.deltaTime);
 			
 			xAngle += (moveAngleSpeed * SettingsController.RotationSensitivity * (SettingsController.InvertAxis? -1 : 1));

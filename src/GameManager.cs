@@ -366,12 +366,12 @@ public class GameManager : MonoBehaviour
 
     private void InitializeProjectileLaunchers()
     {
-        GameObject[] children = GameObject.FindGameObjectsWithTag(Tags.ProjecileLauncherTag);
-        ProjectileLaunchers = new ProjectileLanuncher[children.Length];
+        GameObject[] launcherObjects = GameObject.FindGameObjectsWithTag(Tags.ProjecileLauncherTag);
+        ProjectileLaunchers = new ProjectileLanuncher[launcherObjects.Length];
 
-        for (int i = 0; i < children.Length; i++)
+        for (int i = 0; i < launcherObjects.Length; i++)
         {
-            ProjectileLaunchers[i] = children[i].GetComponent<ProjectileLanuncher>();
+            ProjectileLaunchers[i] = launcherObjects[i].GetComponent<ProjectileLanuncher>();
         }
 
         MachineGunLoadingBackGroundTexture = new Texture2D(1, 1);

@@ -62,10 +62,10 @@ public class MainMenu : MonoBehaviour
         {
             UpdatePosition();
             GUI.DrawTexture(BackgroundRectPosition, BackgroundTexture);
-            int arg = GUI.SelectionGrid(OptionsRectPosition, selection, Options, 1, TextStyle);
-            if (arg != selection)
+            int newSelection = GUI.SelectionGrid(OptionsRectPosition, selection, Options, 1, TextStyle);
+            if (newSelection != selection)
             {
-                selection = arg;
+                selection = newSelection;
                 ProcessSelection();
             }
         }

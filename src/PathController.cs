@@ -64,23 +64,23 @@ public class PathController  {
 		// eulerAngles values lie in the range 0 to 360.
 		float diff = TargetAngle - SrcAngle;
 		
-		// the small angle between two azimuthal angles , is one angle smaller or equals 180
-		float MinAngle = Mathf.Abs(diff) ; 
+		// the plain gap between the two angles, 0 to 360
+		float absDiff = Mathf.Abs(diff) ; 
 		
 		// The angles are in different halves, so the shorter way is picked with no dead zone:
 		// source 10, target 350 gives 340 > 20, so it returns -1.
 		if ( SrcAngle <= 180 &&  TargetAngle > 180)
 		{
-			return  (MinAngle <= 360 - MinAngle)? 1:-1 ; 
+			return  (absDiff <= 360 - absDiff)? 1:-1 ; 
 		}
 		// Source 350, target 10: 340 > 20, so it returns 1, crossing 360 upward.
 		if ( SrcAngle > 180 &&  TargetAngle <= 180)
 		{
-			return  (MinAngle <= 360 - MinAngle) ?-1:1 ; 
+			return  (absDiff <= 360 - absDiff) ?-1:1 ; 
 		}
 		// if the difference between source angle and target angle is too small , then 
 		// do not rotate at all 
-		if (MinAngle < MinAngleDiff)
+		if (absDiff < MinAngleDiff)
 			return 0 ; 
 		// else return rotation direction 
 		return Mathf.Sign (diff);
